@@ -73,7 +73,11 @@ namespace WakeOnLan
                             Console.WriteLine("Successfully sent the magic packets");
                             Logging("Successfully sent the magic packets");
                         }
-                    }catch(Exception e) { }
+                    }catch(Exception e) {
+                        Console.WriteLine("Exception occured : " + e.Message);
+                        Logging("Exception occured : " + e.Message);
+                        Environment.ExitCode = 1;
+                    }
                 }
             }
 

@@ -62,6 +62,7 @@ namespace WakeOnLan
 
                 client.EnableBroadcast = true;
                 client.Send(buffer, 512, new IPEndPoint(ip, port));
+                client.Close();
             }
             catch (Exception ex)
             {
@@ -72,7 +73,7 @@ namespace WakeOnLan
 
         private static bool IsMac(string mac)
         {
-            string macPattern = @"(([a-f]|[0-9]|[A-F]){2}\-){5}([a-f]|[0-9]|[A-F]){2}\b";
+            string macPattern = @"^(([a-f]|[0-9]|[A-F]){2}\-){5}([a-f]|[0-9]|[A-F]){2}\b";
             return Regex.IsMatch(mac, macPattern);
         }
 

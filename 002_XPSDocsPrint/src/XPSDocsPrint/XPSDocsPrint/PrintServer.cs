@@ -64,7 +64,11 @@ namespace XPSDocsPrint
                 try
                 {
 
-                    PrintXPSFileToDefaultPrinter_UsingPrintDocument(filePath_string, filePath.Name);
+                    if (!PrintXPSFileToDefaultPrinter_UsingPrintDocument(filePath_string, filePath.Name))
+                    {
+                        Console.WriteLine("\tContinuing with next XPS file.\n");
+                        continue;
+                    }
                    
                     Console.WriteLine("Done");
                     
@@ -153,7 +157,8 @@ namespace XPSDocsPrint
             Console.WriteLine("Adding {0} to {1} queue. share name : {2} ", FilePath, pq.Name, pq.ShareName);
             try
             {
-                PrintXPSFile_UsingPrintDocument(FilePath, pq, JobName);
+                if (!PrintXPSFile_UsingPrintDocument(FilePath, pq, JobName))
+                    return;
                 Console.WriteLine("Done.");
                 if (deleteAfterPrinting)
                 {
@@ -210,7 +215,8 @@ namespace XPSDocsPrint
 
             try
             {
-                PrintXPSFileToDefaultPrinter_UsingPrintDocument(FilePath, JobName);
+                if (!PrintXPSFileToDefaultPrinter_UsingPrintDocument(FilePath, JobName))
+                    return;
                 Console.WriteLine("Done adding job");
                 if (deleteAfterPrinting)
                 {
@@ -234,8 +240,9 @@ namespace XPSDocsPrint
         }
 
        
-        public static void PrintXPSFileToDefaultPrinter_UsingPrintDocument(string FilePath, string JobName ="")
+        public static bool PrintXPSFileToDefaultPrinter_UsingPrintDocument(string FilePath, string JobName ="")
         {
+            XpsDocument xpsDoc = null;
             try
             { // the reason to wrap this up in a try-catch block is due to the IFilter conformance tool which opens the xps package for filter optimization.
                 // we will get an error about the package being used by another process.
@@ -244,26 +251,32 @@ namespace XPSDocsPrint
                 printDialog.UserPageRangeEnabled = true;
 
                 FileInfo file = new FileInfo(FilePath);
-                XpsDocument xpsDoc = new XpsDocument(FilePath, System.IO.FileAccess.ReadWrite);
+                xpsDoc = new XpsDocument(FilePath, System.IO.FileAccess.ReadWrite);
                 FixedDocumentSequence fxddocseq = xpsDoc.GetFixedDocumentSequence();
 
                 printDialog.PrintDocument(fxddocseq.DocumentPaginator, (JobName==""?file.Name:JobName));
-                xpsDoc.Close();
             }
             catch (System.IO.IOException ioe)
             {
                 Console.WriteLine("The file is being used by some other process.");
-                return;
+                return false;
             }
             catch (Exception e)
             {
                 Console.WriteLine("Exception occured : {0}", e.Message);
-                return;
+                return false;
             }
+            finally
+            {
+                if (xpsDoc != null)
+                    xpsDoc.Close();
+            }
+            return true;
         }
 
-        public static void PrintXPSFile_UsingPrintDocument(string FilePath, string PrintServerName, string PrinterName, string JobName="")
+        public static bool PrintXPSFile_UsingPrintDocument(string FilePath, string PrintServerName, string PrinterName, string JobName="")
         {
+            XpsDocument xpsDoc = null;
             try
             { // the reason to wrap this up in a try-catch block is due to the IFilter conformance tool which opens the xps package for filter optimization.
                 // we will get an error about the package being used by another process.
@@ -285,26 +298,32 @@ namespace XPSDocsPrint
                 printDialog.PrintQueue = pq;
 
                 FileInfo file = new FileInfo(FilePath);
-                XpsDocument xpsDoc = new XpsDocument(FilePath, System.IO.FileAccess.ReadWrite);
+                xpsDoc = new XpsDocument(FilePath, System.IO.FileAccess.ReadWrite);
                 FixedDocumentSequence fxddocseq = xpsDoc.GetFixedDocumentSequence();
 
                 printDialog.PrintDocument(fxddocseq.DocumentPaginator, (JobName==""?file.Name:JobName));
-                xpsDoc.Close();
             }
             catch (System.IO.IOException ioe)
             {
                 Console.WriteLine("The file is being used by some other process. Exception : {0}", ioe.Message);
-                return;
+                return false;
             }
             catch (Exception e)
             {
                 Console.WriteLine("Exception occured : {0}", e.Message);
-                return;
+                return false;
             }
+            finally
+            {
+                if (xpsDoc != null)
+                    xpsDoc.Close();
+            }
+            return true;
         }
 
-        public static void PrintXPSFile_UsingPrintDocument(string FilePath, PrintQueue PrintQ, string JobName = "")
+        public static bool PrintXPSFile_UsingPrintDocument(string FilePath, PrintQueue PrintQ, string JobName = "")
         {
+            XpsDocument xpsDoc = null;
             try
             {
                 PrintDialog printDialog = new PrintDialog();
@@ -314,22 +333,27 @@ namespace XPSDocsPrint
                 printDialog.PrintQueue = PrintQ;
 
                 FileInfo file = new FileInfo(FilePath);
-                XpsDocument xpsDoc = new XpsDocument(FilePath, System.IO.FileAccess.ReadWrite);
+                xpsDoc = new XpsDocument(FilePath, System.IO.FileAccess.ReadWrite);
                 FixedDocumentSequence fxddocseq = xpsDoc.GetFixedDocumentSequence();
 
                 printDialog.PrintDocument(fxddocseq.DocumentPaginator, (JobName=="" ? file.Name : JobName));
-                xpsDoc.Close();
             }
             catch (System.IO.IOException ioe)
             {
                 Console.WriteLine("The file is being used by some other process.");
-                return;
+                return false;
             }
             catch (Exception e)
             {
                 Console.WriteLine("Exception occured : {0}", e.Message);
-                return;
+                return false;
             }
+            finally
+            {
+                if (xpsDoc != null)
+                    xpsDoc.Close();
+            }
+            return true;
         }
 
         public static void InvokePrintDialog(string FilePath)
@@ -350,6 +374,7 @@ namespace XPSDocsPrint
 
 				
                 printDialog.PrintDocument(fxddocseq.DocumentPaginator, file.Name);
+                xpsDoc.Close();
             }
         }
 
