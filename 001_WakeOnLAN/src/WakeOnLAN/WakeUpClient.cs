@@ -61,7 +61,7 @@ namespace WakeOnLan
                     mac.CopyTo(buffer, i * 6);
 
                 client.EnableBroadcast = true;
-                client.Send(buffer, 512, new IPEndPoint(ip, port));
+                client.Send(buffer, buffer.Length, new IPEndPoint(ip, port));
                 client.Close();
             }
             catch (Exception ex)
