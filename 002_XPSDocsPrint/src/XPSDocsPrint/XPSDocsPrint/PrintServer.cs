@@ -47,17 +47,17 @@ namespace XPSDocsPrint
                 return;
             }
 
-            if (dir.GetFiles("*" + "." + "xps").Length == 0)
+            if (dir.GetFiles("*.xps").Length == 0)
             {
                 Console.WriteLine("There are no XPS files in the directory.");
                 return;
             }
 
-            Console.WriteLine("\n\nThere are {0} xps files in the directory", dir.GetFiles("*" + "." + "xps").Length);
+            Console.WriteLine("\n\nThere are {0} xps files in the directory", dir.GetFiles("*.xps").Length);
             Console.WriteLine("Jobs will now be added to the default print queue : {0}.", defaultPrintQueue.Name);
             Console.WriteLine("If the queue is not paused and the printer is working, jobs will begin printing.");
 
-            foreach (FileInfo filePath in dir.GetFiles("*" + "." + "xps"))
+            foreach (FileInfo filePath in dir.GetFiles("*.xps"))
             {
                 string filePath_string = directoryPath + @"\" + filePath.Name;
                 Console.WriteLine("Adding {0} to queue.", filePath_string);
