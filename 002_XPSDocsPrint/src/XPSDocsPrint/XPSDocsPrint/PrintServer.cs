@@ -57,14 +57,14 @@ namespace XPSDocsPrint
             Console.WriteLine("Jobs will now be added to the default print queue : {0}.", defaultPrintQueue.Name);
             Console.WriteLine("If the queue is not paused and the printer is working, jobs will begin printing.");
 
-            foreach (FileInfo filePath in dir.GetFiles("*.xps"))
+            foreach (FileInfo file in dir.GetFiles("*.xps"))
             {
-                string filePath_string = directoryPath + @"\" + filePath.Name;
-                Console.WriteLine("Adding {0} to queue.", filePath_string);
+                string filePath = directoryPath + @"\" + file.Name;
+                Console.WriteLine("Adding {0} to queue.", filePath);
                 try
                 {
 
-                    if (!PrintXPSFileToDefaultPrinter_UsingPrintDocument(filePath_string, filePath.Name))
+                    if (!PrintXPSFileToDefaultPrinter_UsingPrintDocument(filePath, file.Name))
                     {
                         Console.WriteLine("\tContinuing with next XPS file.\n");
                         continue;
@@ -76,17 +76,17 @@ namespace XPSDocsPrint
                     {
                         try
                         {
-                            filePath.Delete();
+                            file.Delete();
                         }
                         catch (Exception e)
                         {
-                            Console.WriteLine("\n\t{0} could not be deleted. Exception msg : {1}", filePath.Name, e.Message);
+                            Console.WriteLine("\n\t{0} could not be deleted. Exception msg : {1}", file.Name, e.Message);
                         }
                     }
                 }
                 catch (System.Printing.PrintJobException pe)
                 {
-                    Console.WriteLine("\n\t{0} could not be added to the print queue.", filePath.Name);
+                    Console.WriteLine("\n\t{0} could not be added to the print queue.", file.Name);
                     if (pe.InnerException.Message == "File contains corrupted data.")
                         Console.WriteLine("\tIt is not a valid XPS file. Use the isXPS Conformance Tool to debug it.");
                 }
