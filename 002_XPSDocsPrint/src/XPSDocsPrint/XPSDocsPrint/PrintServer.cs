@@ -555,9 +555,9 @@ namespace XPSDocsPrint
             foreach (ManagementObject mo in moCollection)
             {
                 string name = (mo.Properties["Name"].Value.ToString());
-                string jobOwner = name.Split(Convert.ToChar(","))[0];
+                string jobPrinterName = name.Split(Convert.ToChar(","))[0];
                 string documentName = mo.Properties["Document"].Value.ToString();
-                if (string.Compare(jobOwner, printerName, true) == 0)
+                if (string.Compare(jobPrinterName, printerName, true) == 0)
                 {
                     oStringCollection.Add(documentName);
                 }
@@ -574,10 +574,10 @@ namespace XPSDocsPrint
             foreach ( ManagementObject mo in moCollection)
             {
                 string name = (mo.Properties["Name"].Value.ToString());
-                string jobOwner = name.Split(Convert.ToChar(","))[0];
+                string jobPrinterName = name.Split(Convert.ToChar(","))[0];
                 int jobId = Convert.ToInt32(name.Split(Convert.ToChar(","))[1]);
                 string documentName = mo.Properties["Document"].Value.ToString();
-                if (string.Compare(jobOwner, printerName, true) == 0)
+                if (string.Compare(jobPrinterName, printerName, true) == 0)
                 {
                     if (jobId == printJobID)
                     {
@@ -600,10 +600,10 @@ namespace XPSDocsPrint
             foreach (ManagementObject mo in moCollection)
             {
                 string name = (mo.Properties["Name"].Value.ToString());
-                string jobOwner = name.Split(Convert.ToChar(","))[0];
+                string jobPrinterName = name.Split(Convert.ToChar(","))[0];
                 int jobId = Convert.ToInt32(name.Split(Convert.ToChar(","))[1]);
                 string documentName = mo.Properties["Document"].Value.ToString();
-                if (string.Compare(jobOwner, printerName, true) == 0)
+                if (string.Compare(jobPrinterName, printerName, true) == 0)
                 {
                     if (jobId == printJobID)
                     {
@@ -626,10 +626,10 @@ namespace XPSDocsPrint
             foreach (ManagementObject mo in moCollection)
             {
                 string name = (mo.Properties["Name"].Value.ToString());
-                string jobOwner = name.Split(Convert.ToChar(","))[0];
+                string jobPrinterName = name.Split(Convert.ToChar(","))[0];
                 int jobId = Convert.ToInt32(name.Split(Convert.ToChar(","))[1]);
                 string documentName = mo.Properties["Document"].Value.ToString();
-                if (string.Compare(jobOwner, printerName, true) == 0)
+                if (string.Compare(jobPrinterName, printerName, true) == 0)
                 {
                     if (jobId == printJobID)
                     {
@@ -652,10 +652,10 @@ namespace XPSDocsPrint
                 foreach (ManagementObject mo in moCollection)
                 {
                     string name = (mo.Properties["Name"].Value.ToString());
-                    string jobOwner = name.Split(Convert.ToChar(","))[0];
+                    string jobPrinterName = name.Split(Convert.ToChar(","))[0];
                     int jobId = Convert.ToInt32(name.Split(Convert.ToChar(","))[1]);
                     string documentName = mo.Properties["Document"].Value.ToString();
-                    if (string.Compare(jobOwner, printerName, true) == 0)
+                    if (string.Compare(jobPrinterName, printerName, true) == 0)
                     {
                         mo.Delete();
                     }
